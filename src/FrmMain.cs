@@ -62,8 +62,8 @@ namespace DalvaVan.Ccure.MapsVectorExporter
                     // Each file-name or path-invalid character becomes "_", so "Floor 1/North" is
                     // written as "Floor 1_North". An existing file of that name is replaced.
                     string invalid = new string(Path.GetInvalidFileNameChars()) + new string(Path.GetInvalidPathChars());
-                    string path = invalid.Aggregate(itm.Name, (current, c) => current.Replace(c.ToString(), "_"));
-                    File.WriteAllBytes(Path.Combine(dirPath, path), data);
+                    string fileName = invalid.Aggregate(itm.Name, (current, c) => current.Replace(c.ToString(), "_"));
+                    File.WriteAllBytes(Path.Combine(dirPath, fileName), data);
                 }
             }
             // Shown even when nothing was loaded or selected.
